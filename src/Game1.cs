@@ -7,20 +7,9 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
-using TelveTro;
 
 namespace Guppy_Collects
 {
-    public enum LevelType
-    {
-        Junkyard, Supermarket, Graveyard, Snow
-    };
-
-    public enum DifficultyLevel
-    {
-        Easy, Normal, Hard
-    };
-
     /// <summary>
     /// Owns the active GameState and the fade between states, polls the pad once per frame and
     /// holds the level, player and save data that every state shares.
@@ -270,7 +259,7 @@ namespace Guppy_Collects
             if (fadeAlpha != 0)
             {
                 spriteBatch.Begin();
-                spriteBatch.Draw(Empty, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, fadeAlpha));
+                spriteBatch.Draw(Empty, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (int)fadeAlpha));
                 spriteBatch.End();
             }
             base.Draw(gameTime);

@@ -5,10 +5,7 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
-using Guppy_Collects.Cameras;
-using JCSupport;
 using System.Xml.Serialization;
 
 namespace Guppy_Collects
