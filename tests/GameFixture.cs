@@ -20,6 +20,7 @@ namespace Guppy_Collects.Tests
         {
             total += TimeSpan.FromMilliseconds(milliseconds);
             GameTime time = new GameTime(total, TimeSpan.FromMilliseconds(milliseconds));
+            FrameworkDispatcher.Update();
             Update(time);
             Draw(time);
         }
@@ -98,11 +99,13 @@ namespace Guppy_Collects.Tests
             Step();
         }
 
-        // Runs frames until a fade between states is over
+        // Runs frames until a fade between states is over, and one more: the pad's last state is
+        // only kept outside fades, so a button let go during one would still count as held
         public void Settle()
         {
             for (int i = 0; i < 200 && Game.FadeAlpha != 0; i++)
                 Step();
+            Step();
         }
 
         // The splash, then Start on the title screen, once for every test
@@ -139,6 +142,49 @@ namespace Guppy_Collects.Tests
             GameState_MainMenu menu = ToMainMenu();
             while (menu.ItemSelected < item) Press(Down);
             while (menu.ItemSelected > item) Press(Up);
+            Press(A);
+            Settle();
+        }
+
+        // Play from the main menu, with the save data given
+        public void StartRun(SaveGameData data)
+        {
+            StartUp();
+            Game1.CurrentData = data;
+            Choose(1);
+        }
+
+        // Presses what the next pickup asks for, all at once
+        public void Answer()
+        {
+            int[] key = Game1.CurrentLevel.CurrentDesiredInput.Key;
+            for (int i = 0; i < 8; i++) Hold(KeyButtons[i], key[i] == 1);
+            Step();
+            for (int i = 0; i < 8; i++) Hold(KeyButtons[i], false);
+            Step();
+        }
+
+        // Presses a face button that the next pickup does not ask for, once the last mistake's timeout is over
+        public void Miss()
+        {
+            int[] key = Game1.CurrentLevel.CurrentDesiredInput.Key;
+            Step(16);
+            Press(KeyButtons[key[0] == 1 ? 1 : 0]);
+        }
+
+        // Answers every pickup and waits for the guppy to reach the last one
+        public void ClearLevel()
+        {
+            for (int i = 0; i < 40 && Game1.CurrentLevel.CurrentDesiredInput != null; i++)
+                Answer();
+            for (int i = 0; i < 300 && Game.CurrentState.CurrentMiniState == null; i++)
+                Step();
+        }
+
+        // Gives an overlay time to settle, then presses A
+        public void Continue()
+        {
+            Step(25);
             Press(A);
             Settle();
         }
