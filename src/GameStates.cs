@@ -116,7 +116,9 @@ namespace Guppy_Collects
 			//using Game1.Camera.getTransformation() cripples pixelshaders, so we're
 			//forced to use a second spritebatch after we're done drawing stuff that
 			//would need the matrix so it doesn't draw the background oddly.
-			spriteBatch.Begin(	SpriteSortMode.BackToFront, 
+			//every sprite here is drawn at depth 0, so they are kept in the order drawn;
+			//MonoGame's BackToFront sort would shuffle equal depths.
+			spriteBatch.Begin(	SpriteSortMode.Deferred, 
 								BlendState.NonPremultiplied, 
 								SamplerState.PointClamp, 
 								DepthStencilState.None, 
