@@ -104,6 +104,34 @@ namespace Guppy_Collects.Tests
             Assert.Equal(10, Game1.CurrentData.HighScores[4]);
         }
 
+        [Theory]
+        [InlineData(DifficultyLevel.Easy, 4, 1)]
+        [InlineData(DifficultyLevel.Normal, 8, 1)]
+        [InlineData(DifficultyLevel.Hard, 8, 2)]
+        public void PickupsAskForWhatTheDifficultyAllows(DifficultyLevel difficulty, int inputs, int most)
+        {
+            f.StartUp();
+            Game1.LevelNumber = 90;
+            Game1.DifficultyLevel = difficulty;
+            Level level = new Level();
+            Assert.Null(level.DesiredInputs[0]);
+            Assert.Equal(101, level.DesiredInputs.Length);
+            int[] seen = new int[8];
+            int[] counts = new int[3];
+            for (int i = 1; i < level.DesiredInputs.Length; i++)
+            {
+                InputKey key = level.DesiredInputs[i];
+                Assert.Equal(new Vector2(i * Game1.SPACE_BETWEEN_NODES, Game1.Player.Center.Y), key.Center);
+                counts[key.NumberOfDesiredInputs]++;
+                for (int k = 0; k < 8; k++)
+                    seen[k] += key.Key[k];
+            }
+            Assert.Equal(0, counts[0]);
+            Assert.Equal(most == 2, counts[2] > 0);
+            for (int k = 0; k < 8; k++)
+                Assert.Equal(k < inputs, seen[k] > 0);
+        }
+
         [Fact]
         public void TrialRunClearsTenLevelsUnlocksItsCostumesAndStopsAtTheTrialsEnd()
         {
@@ -151,6 +179,8 @@ namespace Guppy_Collects.Tests
                 Assert.Equal(11, Game1.LevelNumber);
                 Assert.Equal(LevelType.Supermarket, Game1.LevelType);
                 Assert.Equal(DifficultyLevel.Hard, Game1.DifficultyLevel);
+                f.ClearLevel();
+                Assert.IsType<MiniGameState_LevelClear>(f.Game.CurrentState.CurrentMiniState);
             }
             finally
             {
