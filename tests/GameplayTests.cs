@@ -27,6 +27,8 @@ namespace Guppy_Collects.Tests
             Assert.Equal(LevelType.Junkyard, Game1.LevelType);
             Assert.Equal(12, Game1.CurrentLevel.DesiredInputs.Length);
             Assert.Equal(TimeBar, f.Pixel(460, 110));
+            // The guppy stands in front of the level's backgrounds
+            Assert.Equal(Color.Orange, f.Pixel(450, 504));
 
             f.Answer();
             f.Answer();
