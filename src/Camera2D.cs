@@ -172,8 +172,9 @@ namespace Guppy_Collects
 
 		public void Shake(Vector2 shakeDirection, float shakeIntensity, float shakeDegredation)
 		{
-			// A weaker shake never replaces a stronger one still running.
-			if (shakeIntensity > this.shakeIntensity)
+			// A weaker shake never replaces a stronger one still running. The stored intensity flips
+			// sign each update, so its size is compared.
+			if (shakeIntensity > Math.Abs(this.shakeIntensity))
 			{
 				this.shakeDirection = shakeDirection;
 				this.shakeIntensity = shakeIntensity;

@@ -422,7 +422,6 @@ namespace Guppy_Collects
             if (!timerScoreAdded)
             {
                 MIRIZOAudioEngine.GetInstance().PlaySound("win");
-                MIRIZOAudioEngine.GetInstance().PlaySound("win");
                 costumeUnlocked = checkForUnlocks();
                 // Time bonus is the level timer divided by 50 in integer maths, e.g. a timer of
                 // 12000 adds 240.

@@ -75,7 +75,7 @@ namespace Guppy_Collects
                 // This blocks the calling thread until the container opens.
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = storageDevice.EndOpenContainer(result);
+                using StorageContainer container = storageDevice.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string fileName = SAVE_FILE_NAME;
@@ -89,7 +89,8 @@ namespace Guppy_Collects
                     return;
                 }
 
-                Stream stream = container.OpenFile(fileName, FileMode.Open);
+                // Both are closed on leaving, also when a corrupt file makes deserializing throw.
+                using Stream stream = container.OpenFile(fileName, FileMode.Open);
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                 SaveGameData data = (SaveGameData)serializer.Deserialize(stream);
 
@@ -117,21 +118,23 @@ namespace Guppy_Collects
                 IAsyncResult result = storageDevice.BeginOpenContainer(GAME_NAME, null, null);
                 result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = storageDevice.EndOpenContainer(result);
+                using StorageContainer container = storageDevice.EndOpenContainer(result);
                 result.AsyncWaitHandle.Close();
 
                 string fileName = SAVE_FILE_NAME;
 
-                // The old file is deleted first. If serializing fails after this, the earlier save
-                // is lost.
+                // The save is serialized into memory first, so if that fails the earlier save is
+                // kept; only then is the old file deleted and the new one written.
+                MemoryStream buffer = new MemoryStream();
+                XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
+
+                serializer.Serialize(buffer, Game1.CurrentData);
+
                 if (container.FileExists(fileName))
                     container.DeleteFile(fileName);
 
-                Stream stream = container.CreateFile(fileName);
-
-                XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
-
-                serializer.Serialize(stream, Game1.CurrentData);
+                using Stream stream = container.CreateFile(fileName);
+                buffer.WriteTo(stream);
 
                 stream.Close();
                 container.Dispose();

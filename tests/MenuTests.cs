@@ -141,6 +141,8 @@ namespace Guppy_Collects.Tests
             File.WriteAllText(f.SaveFile, "not a save");
             engine.Load();
             Assert.Equal(new SaveGameData().HighScores, Game1.CurrentData.HighScores);
+            // and leaves the broken file closed
+            using (File.Open(f.SaveFile, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
             File.Delete(f.SaveFile);
             Game1.CurrentData = saved;
             engine.Load();
