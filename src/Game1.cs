@@ -17,10 +17,10 @@ namespace Guppy_Collects
     public class Game1 : Microsoft.Xna.Framework.Game
     {
         /// <summary>
-        /// Despite the name, this is how many levels make up one theme: the theme changes every 10
-        /// levels and trial mode stops at level 10.
+        /// How many levels make up one theme: the theme changes every 10 levels and trial mode
+        /// stops at level 10.
         /// </summary>
-        private const int FPS = 10;
+        private const int LEVELS_PER_THEME = 10;
 
         public static int UNLOCK_EVERY = 40;
         public static float TIMER_LENGTH = 16500;
@@ -42,9 +42,9 @@ namespace Guppy_Collects
                 levelNumber = value;
                 if (levelNumber < 1)
                     levelNumber = 1;
-                if (levelNumber > 5 && (int)DifficultyLevel < (int)DifficultyLevel.Normal)
+                if (levelNumber > 5 && DifficultyLevel < DifficultyLevel.Normal)
                     DifficultyLevel = DifficultyLevel.Normal;
-                if (levelNumber > 10 && (int)DifficultyLevel < (int)DifficultyLevel.Hard)
+                if (levelNumber > 10 && DifficultyLevel < DifficultyLevel.Hard)
                     DifficultyLevel = DifficultyLevel.Hard;
             }
         }
@@ -496,7 +496,7 @@ namespace Guppy_Collects
         {
             // Trial players are stopped once levelNumber reaches 10, before the next level is
             // built.
-            if (Guide.IsTrialMode && levelNumber >= FPS)
+            if (Guide.IsTrialMode && levelNumber >= LEVELS_PER_THEME)
             {
                 ChangeGameState(GameState_TrialOver.GetInstance(this));
             }
@@ -505,7 +505,7 @@ namespace Guppy_Collects
                 timerScoreAdded = false;
                 // Checked before LevelNumber goes up, so levels 11, 21, ... start in the next
                 // theme, in the order Junkyard, Supermarket, Graveyard, Snow, and back again.
-                if (LevelNumber % FPS == 0)
+                if (LevelNumber % LEVELS_PER_THEME == 0)
                 {
                     playRandomMusic();
                     switch (LevelType)
@@ -588,18 +588,18 @@ namespace Guppy_Collects
 
         public int UpdateHighScores()
         {
-            int whatToDo = Player.Score;
+            int newScore = Player.Score;
             // HighScores is sorted highest first with five entries. A new score goes in front of
             // the first lower score and the lowest entry drops off. Returns the rank 0..4, or -1
             // if it does not make the table; a tie does not beat an existing score.
             for (int i = 0; i <= 4; i++)
             {
-                if (whatToDo > CurrentData.HighScores[i])
+                if (newScore > CurrentData.HighScores[i])
                 {
                     for (int j = 4; j >= i; j--)
                     {
                         if (j == i)
-                            CurrentData.HighScores[j] = whatToDo;
+                            CurrentData.HighScores[j] = newScore;
                         else
                             CurrentData.HighScores[j] = CurrentData.HighScores[j - 1];
                     }
