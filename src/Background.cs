@@ -82,10 +82,10 @@ namespace Guppy_Collects
         {
             // If the scrollspeed is tied to the camera, factor this into how fast the background moves
             if (scrollSpeed != 0)
-                offset = Game1.Camera.FinalPosition / (float)-scrollSpeed;
+                offset = Game1.Camera.FinalPosition / -scrollSpeed;
             // Else, offset the background by half its size
             else
-                offset = new Vector2((float)(backgroundImage.Width / 2), (float)(backgroundImage.Height / 2));
+                offset = new Vector2(backgroundImage.Width / 2, backgroundImage.Height / 2);
 
             // Auto-scroll offset is kept within one image size so it never grows without bound; a
             // step bigger than the image is only reduced once per update.
@@ -165,7 +165,7 @@ namespace Guppy_Collects
                     spriteBatch.Draw(
                       backgroundImage,
                       Game1.Camera.FinalPosition + this.offset + new Vector2(i * backgroundImage.Width, j * backgroundImage.Height) + this.position,
-                      new Color(255, 255, 255, 255));
+                      Color.White);
         }
 
     }

@@ -86,7 +86,7 @@ namespace Guppy_Collects
             groundX -= 5;
             // The ground is drawn twice, 1280 apart, so snapping back to 0 after scrolling a full
             // 1280 hides the seam.
-            if (!(groundX > -1280)) groundX = 0;
+            if (groundX <= -1280) groundX = 0;
             cloud1X -= 2;
             // Each cloud layer moves at its own speed and wraps from -500 back to 1800, off the
             // right edge.
@@ -132,15 +132,15 @@ namespace Guppy_Collects
             Game1.INSTANCE.GraphicsDevice.Clear(Color.Black);
             spriteBatch.Begin();
             spriteBatch.Draw(sky, Vector2.Zero, Color.White);
-            spriteBatch.Draw(clouds, new Vector2((float)cloud1X, -50.0f), new Rectangle(0, Game1.AnimFrame * 280, 420, 280), Color.White);
-            spriteBatch.Draw(clouds, new Vector2((float)cloud2X, 200.0f), new Rectangle(420, Game1.AnimFrame * 280, 420, 280), Color.White);
-            spriteBatch.Draw(clouds, new Vector2((float)cloud3X, 100.0f), new Rectangle(840, Game1.AnimFrame * 280, 420, 280), Color.White);
-            spriteBatch.Draw(ground, new Vector2((float)groundX, 270.0f), Color.White);
-            spriteBatch.Draw(ground, new Vector2((float)(groundX + 1280), 270.0f), Color.White);
+            spriteBatch.Draw(clouds, new Vector2(cloud1X, -50.0f), new Rectangle(0, Game1.AnimFrame * 280, 420, 280), Color.White);
+            spriteBatch.Draw(clouds, new Vector2(cloud2X, 200.0f), new Rectangle(420, Game1.AnimFrame * 280, 420, 280), Color.White);
+            spriteBatch.Draw(clouds, new Vector2(cloud3X, 100.0f), new Rectangle(840, Game1.AnimFrame * 280, 420, 280), Color.White);
+            spriteBatch.Draw(ground, new Vector2(groundX, 270.0f), Color.White);
+            spriteBatch.Draw(ground, new Vector2(groundX + 1280, 270.0f), Color.White);
             // The sheet holds 13 costumes per row, each block 1080 px tall with six 180 px frames.
             // Costume 15 gives px 2 and py 1.
             int px = guppzCostume % 13, py = guppzCostume / 13;
-            spriteBatch.Draw(guppz, new Vector2((float)guppzAnimX, 425.0f), new Rectangle(px * 300, py * 1080 + 180 * guppzFrame, 300, 180), Color.White);
+            spriteBatch.Draw(guppz, new Vector2(guppzAnimX, 425.0f), new Rectangle(px * 300, py * 1080 + 180 * guppzFrame, 300, 180), Color.White);
             spriteBatch.Draw(menuSprites, new Vector2(640.0f, 150.0f), new Rectangle(512, 1200 + Game1.AnimFrame * 80, 512, 80), Color.White, 0.0f, new Vector2(256, 40), 2.0f, SpriteEffects.None, 0.0f);
             // Semi-transparent black panel behind the score list.
             spriteBatch.Draw(Game1.Empty, new Rectangle(450, 230, 380, 380), new Color(0, 0, 0, 128));
