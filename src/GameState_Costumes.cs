@@ -206,19 +206,18 @@ namespace Guppy_Collects
 			spriteBatch.Draw(ground, new Vector2(groundX + 1280, 270), Color.White);
 			spriteBatch.Draw(menuSprites, new Vector2(640, 150), new Rectangle(1536, 80 * Game1.AnimFrame, 512, 80), Color.White, 0, new Vector2(256, 40), 2, SpriteEffects.None, 0);
 
-			int tempSelector = 0;
 			// There are 26 slots, 32 px apart, centred from x=222. Slot 25 sits at 1022.
-			for (; tempSelector < 26; tempSelector++)
+			for (int costumeSlot = 0; costumeSlot < 26; costumeSlot++)
 			{
 				int pickupFrame = 0;
 
 				// Costumes must hold at least 26 entries.
-				if (Game1.CurrentData.Costumes[tempSelector])
+				if (Game1.CurrentData.Costumes[costumeSlot])
 					pickupFrame = 618;
 				else
 					pickupFrame = 586;
 
-				spriteBatch.Draw(pickupSprites, new Vector2(222 + (tempSelector * 32), 236), new Rectangle(pickupFrame, 441, 32, 32), Color.White, 0.0f, new Vector2(16, 16), 1.0f, SpriteEffects.None, 0.0f);
+				spriteBatch.Draw(pickupSprites, new Vector2(222 + (costumeSlot * 32), 236), new Rectangle(pickupFrame, 441, 32, 32), Color.White, 0.0f, new Vector2(16, 16), 1.0f, SpriteEffects.None, 0.0f);
 			}
 
 			// The 50x100 cursor is drawn from its top-left corner. 197 and 211 are the slot centre

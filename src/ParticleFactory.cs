@@ -18,12 +18,12 @@ namespace Guppy_Collects
 		//
 		//START SINGLETON FUNCTIONS
 		//
-		public static ParticleFactory getInstance(Game1 z_game)
+		public static ParticleFactory getInstance(Game1 game)
 		{
 			// The game passed on the first call is kept; later calls ignore their argument.
 			if (instance == null)
 			{
-				game = z_game;
+				ParticleFactory.game = game;
 				instance = new ParticleFactory();
 			}
 			return instance;
