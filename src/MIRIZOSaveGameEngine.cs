@@ -83,7 +83,6 @@ namespace Guppy_Collects
                 // If no save file exists yet, defaults are used and the load still counts as done.
                 if (!container.FileExists(fileName))
                 {
-                    container.Dispose();
                     Game1.CurrentData = new SaveGameData();
                     saveGamesLoaded = true;
                     return;
@@ -93,9 +92,6 @@ namespace Guppy_Collects
                 using Stream stream = container.OpenFile(fileName, FileMode.Open);
                 XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
                 SaveGameData data = (SaveGameData)serializer.Deserialize(stream);
-
-                stream.Close();
-                container.Dispose();
 
                 Game1.CurrentData = data;
 
@@ -135,9 +131,6 @@ namespace Guppy_Collects
 
                 using Stream stream = container.CreateFile(fileName);
                 buffer.WriteTo(stream);
-
-                stream.Close();
-                container.Dispose();
             }
             catch { }
         }
